@@ -37,7 +37,7 @@ namespace ActKey
 
             if (_RoneSQli.ExecuteScalar("SELECT  AST FROM ACINF where OPID ='" + SqlText(_OPID) + "' and AST='1'") == "1")
             {
-                ZentemexUpgrade _Zentemex = new ZentemexUpgrade(_OPID,_PID);
+                ZentemexUpgrade _Zentemex = new ZentemexUpgrade(_PID, _OPID);
                 _Zentemex.Dispatcher.BeginInvoke(new System.Threading.SendOrPostCallback((d) => 
                 {
                     System.Threading.Thread.Sleep(3000);

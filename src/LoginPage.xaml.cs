@@ -322,7 +322,7 @@ namespace ActKey
         /// </summary>
         private void OnLoginKeyDownHandler(object sender, KeyEventArgs e)
         {
-            if (e.Key == Key.Return)
+            if (e.Key == System.Windows.Input.Key.Return)
             {
                 LoginClick();
             }

@@ -8,15 +8,11 @@ using System.Windows.Input;
 using System.Windows.Navigation;
 using System.Windows.Shapes;
 using System.Data;
-using RemoteLib;
 using ActKey;
-using SQLDataBase;
 using System.IO;
-using Business;
 using Newtonsoft.Json;
 using Key_Activate.Packaging;
 using System.Threading;
-using PopUPWindow;
 
 namespace ActKey
 {

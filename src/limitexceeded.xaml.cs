@@ -1,7 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using SQLDataBase;
-using Business;
 
 
 namespace ActKey

@@ -2,10 +2,8 @@ using System;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using SQLDataBase;
 using System.Data;
 using System.IO;
-using RemoteLib;
 using ActKey;
 using Newtonsoft.Json;
 
