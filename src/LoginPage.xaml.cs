@@ -202,14 +202,14 @@ namespace ActKey
                                 if (objGetBundleType.BNDC.CODE != "NA")
                                 {
                                     var listItems = objGetBundleType.BNDC.BNDD.Select(x => x).ToList();
-                                    database.GetDataTable("create table Bundle  (CODE varchar(250),PID varchar(250) PRIMARY KEY , OPID varchar(250), DWLD varchar(500))");
+                                    database.GetDataTable("create table if not exists Bundle  (CODE varchar(250),PID varchar(250) PRIMARY KEY , OPID varchar(250), DWLD varchar(500))");
                                     foreach (var item in listItems)
                                     {
                                         CODE = objGetBundleType.BNDC.CODE;
                                         pid = item.PID;
                                         OPID = item.OPID;
                                         DWLD = item.DWLD;
-                                        string qurey = "insert into Bundle (CODE,PID,OPID,DWLD)" +
+                                        string qurey = "insert or replace into Bundle (CODE,PID,OPID,DWLD)" +
                                                     "values('" + EscapeSql(CODE) + "','" + EscapeSql(pid) + "','" + EscapeSql(OPID) + "','" + EscapeSql(DWLD) + "')";
 
                                         var insertedData = database.GetDataTable(qurey);
@@ -290,6 +290,7 @@ namespace ActKey
             }
             catch (Exception ex)
             {
+                Passworderrormessage.Text = validUsername;
             }
             // Runs after every attempt, including failed validation and success, with the bundle
             // values from the last saved row, or empty ones.
@@ -324,7 +325,7 @@ namespace ActKey
         {
             if (e.Key == System.Windows.Input.Key.Return)
             {
-                LoginClick();
+                BtnLogin_Click(sender, e);
             }
         }
         

@@ -147,9 +147,8 @@ namespace ActKey
                         Thread.Sleep(3000);
                         
                         // Any failure while storing bundle details is swallowed, so activation
-                        // still counts as successful. If the CREATE TABLE throws, no rows are
-                        // inserted. PID is the primary key, so a duplicate PID throws and skips
-                        // the remaining items.
+                        // still counts as successful. The table is created only once, and a row
+                        // with a PID that is already stored replaces the old row.
                         try
                         {
                             SqlLiteDataBase cliD = new SqlLiteDataBase();
@@ -157,7 +156,7 @@ namespace ActKey
                             if (responses1.BNDC.CODE != "NA")
                             {
                                 List<BNDD> BundleInfo = responses1.BNDC.BNDD.Select(x => x).ToList();
-                                cliD.GetDataTable("create table Bundle " +
+                                cliD.GetDataTable("create table if not exists Bundle " +
                                 " (" +
                                 "CODE varchar(250)," +                               
                                 "PID varchar(250) PRIMARY KEY ," +                              
@@ -174,7 +173,7 @@ namespace ActKey
                                     pid = item.PID;
                                     OPID = item.OPID;
                                     DWLD = item.DWLD;
-                                    string Insert = "insert into Bundle (CODE,PID,OPID,DWLD)" +
+                                    string Insert = "insert or replace into Bundle (CODE,PID,OPID,DWLD)" +
                                             "values('" + SqlText(CODE) + "','" + SqlText(pid) + "','" + SqlText(OPID) + "','" + SqlText(DWLD) + "')";
                                     cliD.GetDataTable(Insert);
                                 }                               

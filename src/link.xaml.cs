@@ -87,8 +87,7 @@ namespace ActKey
         }
         /// <summary>
         /// Deactivates this device and returns to the login page. It reads the first row of RONE
-        /// and ACINF for the OPID; if either table has no row, Rows[0] throws and nothing here
-        /// catches it.
+        /// for the OPID and falls back to ACINF when RONE has no row or an empty value.
         /// </summary>
         public void unlinkDevice()
         {
@@ -99,13 +98,13 @@ namespace ActKey
 
             string Path = cliDao.ExecuteScalar(@"SELECT  CAST(PATH AS VARCHAR(255)) AS PATH FROM ACINF where  OPID = '" + SqlText(_OPID) + "'");
             string EML = "", PWD = "";
-            EML = Convert.ToString(Lic.Rows[0]["EML"]);
+            EML = Lic.Rows.Count > 0 ? Convert.ToString(Lic.Rows[0]["EML"]) : "";
             if (EML == "")
             {
                 EML = Convert.ToString(Activat.Rows[0]["EML"]);
             }
 
-            PWD = Convert.ToString(Lic.Rows[0]["PWD"]);
+            PWD = Lic.Rows.Count > 0 ? Convert.ToString(Lic.Rows[0]["PWD"]) : "";
             if (PWD == "")
             {
                 PWD = Convert.ToString(Activat.Rows[0]["PWD"]);

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Data;
 using ActKey;
@@ -32,15 +31,17 @@ namespace ActKey.Tests
         }
 
         [Fact]
-        public void BundleStatementsOfTheWindowsStoreTheirRowsAndASecondCreateThrows()
+        public void BundleStatementsOfTheWindowsRefreshTheRowsOnASecondActivation()
         {
-            db.GetDataTable("create table Bundle  (CODE varchar(250),PID varchar(250) PRIMARY KEY , OPID varchar(250), DWLD varchar(500))");
-            db.GetDataTable("insert into Bundle (CODE,PID,OPID,DWLD)" + "values('B1','11','201','https://example.com/a.exe')");
+            foreach (string dwld in new[] { "https://example.com/a.exe", "https://example.com/b.exe" })
+            {
+                db.GetDataTable("create table if not exists Bundle  (CODE varchar(250),PID varchar(250) PRIMARY KEY , OPID varchar(250), DWLD varchar(500))");
+                db.GetDataTable("insert or replace into Bundle (CODE,PID,OPID,DWLD)" + "values('B1','11','201','" + dwld + "')");
+            }
 
             DataTable rows = db.GetDataTable("select * from Bundle");
             Assert.Single(rows.Rows);
-            Assert.Equal("201", rows.Rows[0]["OPID"]);
-            Assert.ThrowsAny<Exception>(() => db.GetDataTable("create table Bundle  (CODE varchar(250))"));
+            Assert.Equal("https://example.com/b.exe", rows.Rows[0]["DWLD"]);
         }
     }
 }
