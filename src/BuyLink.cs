@@ -66,10 +66,9 @@ namespace ActKey
             {
                 using (RegistryKey key = Registry.LocalMachine.OpenSubKey("Software\\Zentemex Software"))
                 {
-                    key.GetSubKeyNames();
                     foreach (string productname in key.GetSubKeyNames())
                     {
-                        var _actkey_regpath = "Software\\Zentemex Software\\" + Convert.ToString(productname) + "\\actkey";
+                        var _actkey_regpath = "Software\\Zentemex Software\\" + productname + "\\actkey";
                         using (RegistryKey key2 = Registry.LocalMachine.OpenSubKey(_actkey_regpath))
                         {
                             if (key2 != null && key2.GetValue("PD").ToString() == OPID)
@@ -77,11 +76,11 @@ namespace ActKey
                                 string BuyReg = "";
                                 if (OPID == "147")
                                 {
-                                    BuyReg = "Software\\Zentemex Software\\" + Convert.ToString(productname) + Edition_Type + "\\0";
+                                    BuyReg = "Software\\Zentemex Software\\" + productname + Edition_Type + "\\0";
                                 }
                                 else
                                 {
-                                    BuyReg = "Software\\Zentemex Software\\" + Convert.ToString(productname) + "\\0";
+                                    BuyReg = "Software\\Zentemex Software\\" + productname + "\\0";
                                 }
 
                                 using (RegistryKey key1 = Registry.LocalMachine.OpenSubKey(BuyReg))
@@ -131,7 +130,7 @@ namespace ActKey
                 {
                     foreach (string productname in key.GetSubKeyNames())
                     {
-                        var _actkey_regpath = "Software\\WOW6432Node\\Zentemex Software\\" + Convert.ToString(productname) + "\\actkey";
+                        var _actkey_regpath = "Software\\WOW6432Node\\Zentemex Software\\" + productname + "\\actkey";
                         using (RegistryKey key2 = Registry.LocalMachine.OpenSubKey(_actkey_regpath))
                         {
                             if (key2 != null && key2.GetValue("PD").ToString() == OPID)
@@ -139,11 +138,11 @@ namespace ActKey
                                 string BuyReg = "";
                                 if (OPID == "147")
                                 {
-                                    BuyReg = "Software\\WOW6432Node\\Zentemex Software\\" + Convert.ToString(productname) + Edition_Type + "\\0";
+                                    BuyReg = "Software\\WOW6432Node\\Zentemex Software\\" + productname + Edition_Type + "\\0";
                                 }
                                 else
                                 {
-                                    BuyReg = "Software\\WOW6432Node\\Zentemex Software\\" + Convert.ToString(productname) + "\\0";
+                                    BuyReg = "Software\\WOW6432Node\\Zentemex Software\\" + productname + "\\0";
                                 }
 
                                 using (RegistryKey key1 = Registry.LocalMachine.OpenSubKey(BuyReg))

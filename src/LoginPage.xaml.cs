@@ -60,7 +60,7 @@ namespace ActKey
         }
         void ToolWindow_Loaded(object sender, RoutedEventArgs e)
         {
-            ActKey.MAXIMIZE_MINIMIZE obj = new ActKey.MAXIMIZE_MINIMIZE();
+            MAXIMIZE_MINIMIZE obj = new MAXIMIZE_MINIMIZE();
             obj.ToolWindowLoaded(this);
         }
 
@@ -99,7 +99,7 @@ namespace ActKey
             {
                 LoginClick();
             }
-            catch (Exception eX)
+            catch (Exception)
             {
                 Passworderrormessage.Text = validUsername;
             }
@@ -131,7 +131,7 @@ namespace ActKey
                     Emailerrormessage.Text = emailaddressl;
                     isEmailverify = false;
                 }
-                else if (!System.Text.RegularExpressions.Regex.IsMatch(txt_username.Text, @"^[a-zA-Z][\w\.-]*[a-zA-Z0-9]@[a-zA-Z0-9][\w\.-]*[a-zA-Z0-9]\.[a-zA-Z][a-zA-Z\.]*[a-zA-Z]$"))
+                else if (!Regex.IsMatch(txt_username.Text, @"^[a-zA-Z][\w\.-]*[a-zA-Z0-9]@[a-zA-Z0-9][\w\.-]*[a-zA-Z0-9]\.[a-zA-Z][a-zA-Z\.]*[a-zA-Z]$"))
                 {
                     Emailerrormessage.Text = validemailaddress;
                     txt_username.Select(0, txt_username.Text.Length);
@@ -201,22 +201,21 @@ namespace ActKey
                                 // NA means the account has no bundle, and nothing is stored.
                                 if (objGetBundleType.BNDC.CODE != "NA")
                                 {
-                                    var listItems = objGetBundleType.BNDC.BNDD.Select(x => x).ToList();
                                     database.GetDataTable("create table if not exists Bundle  (CODE varchar(250),PID varchar(250) PRIMARY KEY , OPID varchar(250), DWLD varchar(500))");
-                                    foreach (var item in listItems)
+                                    foreach (var item in objGetBundleType.BNDC.BNDD)
                                     {
                                         CODE = objGetBundleType.BNDC.CODE;
                                         pid = item.PID;
                                         OPID = item.OPID;
                                         DWLD = item.DWLD;
-                                        string qurey = "insert or replace into Bundle (CODE,PID,OPID,DWLD)" +
+                                        string query = "insert or replace into Bundle (CODE,PID,OPID,DWLD)" +
                                                     "values('" + EscapeSql(CODE) + "','" + EscapeSql(pid) + "','" + EscapeSql(OPID) + "','" + EscapeSql(DWLD) + "')";
 
-                                        var insertedData = database.GetDataTable(qurey);
+                                        database.GetDataTable(query);
                                     }
                                 }
                             }
-                            catch (Exception ex)
+                            catch (Exception)
                             {
                             }
                         }
@@ -288,7 +287,7 @@ namespace ActKey
                     }
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 Passworderrormessage.Text = validUsername;
             }

@@ -20,7 +20,7 @@ namespace ActKey
         /// </summary>
         public void ToolWindowLoaded(Window window)
         {
-            IntPtr hwnd = new System.Windows.Interop.WindowInteropHelper(window).Handle;
+            IntPtr hwnd = new WindowInteropHelper(window).Handle;
             var v = GetWindowLong(hwnd, GWL_STYLE);
             SetWindowLong(hwnd, GWL_STYLE, (v & ~WS_MAXIMIZEBOX & ~WS_MINIMIZEBOX));
         }

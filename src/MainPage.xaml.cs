@@ -32,7 +32,6 @@ namespace ActKey
 
         private void BtnBuyNow_Click(object sender, RoutedEventArgs e)
         {
-            BuyLink objBuyLink = new BuyLink();
             objBuyLink.Buylink(PID, _OPID, Byurl);
         }
 

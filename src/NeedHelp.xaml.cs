@@ -27,7 +27,7 @@ namespace ActKey
         }
         void ToolWindow_Loaded(object sender, RoutedEventArgs e)
         {
-            ActKey.MAXIMIZE_MINIMIZE obj = new ActKey.MAXIMIZE_MINIMIZE();
+            MAXIMIZE_MINIMIZE obj = new MAXIMIZE_MINIMIZE();
             obj.ToolWindowLoaded(this);
         }
 
@@ -45,7 +45,7 @@ namespace ActKey
             {
                 System.Diagnostics.Process.Start("https://www.cytavo.com/support");
             }
-            catch (Exception ex)
+            catch (Exception)
             {
 
             }

@@ -8,7 +8,6 @@ using System.Windows.Input;
 using System.Windows.Navigation;
 using System.Windows.Shapes;
 using System.Data;
-using ActKey;
 using System.IO;
 using Newtonsoft.Json;
 using Key_Activate.Packaging;
@@ -51,7 +50,7 @@ namespace ActKey
         /// <summary>
         /// Handler for the Activate button.
         /// </summary>
-        private async void BtnEnter_Click(object sender, RoutedEventArgs e)
+        private void BtnEnter_Click(object sender, RoutedEventArgs e)
             {
                 EnterKey();
             
@@ -155,7 +154,6 @@ namespace ActKey
                             Response responses1 = BT.GetBundleType(_OPID, _ALGN);
                             if (responses1.BNDC.CODE != "NA")
                             {
-                                List<BNDD> BundleInfo = responses1.BNDC.BNDD.Select(x => x).ToList();
                                 cliD.GetDataTable("create table if not exists Bundle " +
                                 " (" +
                                 "CODE varchar(250)," +                               
@@ -163,7 +161,7 @@ namespace ActKey
                                 " OPID varchar(250)," +                               
                                 " DWLD varchar(500)" +
                                 ")");
-                                foreach (var item in BundleInfo)
+                                foreach (var item in responses1.BNDC.BNDD)
                                 {
                                     // CODE and OPID are fields, not locals. The popup at the end
                                     // of EnterKey reads them, so they hold the last bundle item
@@ -179,7 +177,7 @@ namespace ActKey
                                 }                               
                             }
                         }
-                        catch (Exception r) { }
+                        catch (Exception) { }
 
 
                         string SK21 = cliDAO.ExecuteScalar(@"SELECT  SK2 FROM ACINF where OPID ='" + SqlText(_OPID) + "'");
@@ -198,7 +196,7 @@ namespace ActKey
                         }
 
                         Activated_Successfully ASS = new Activated_Successfully(_Pid, _OPID);
-                        ASS.Show(); ;
+                        ASS.Show();
                         this.Close();
                         req_res.Launch64bitAppKey("+1+" + _OPID, _OPID);
                     }
@@ -252,7 +250,7 @@ namespace ActKey
                             Send.SendMessagemio("", _OPID, "PRIME");
 
                             Activated_Successfully ASS = new Activated_Successfully(_Pid, _OPID);
-                            ASS.Show(); ;
+                            ASS.Show();
                             this.Close();
                             req_res.Launch64bitAppKey("+1+" + _OPID, _OPID);
                         }
@@ -296,7 +294,7 @@ namespace ActKey
                  }
                
             }
-            catch (Exception E) { Keyerrormessage.Text = validKey; }
+            catch (Exception) { Keyerrormessage.Text = validKey; }
             // Runs after every outcome, including after this window has closed and after a caught
             // exception.
             NewPopupActKey.showNewPopup(path7, CODE ,OPID);

@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Data;
 using System.IO;
-using ActKey;
 using Newtonsoft.Json;
 
 namespace ActKey
@@ -69,21 +68,20 @@ namespace ActKey
                 {
                     EML = _clicdro.ExecuteScalar(@"select CAST(EML AS VARCHAR(255)) AS EML from ACINF where OPID = '" + SqlText(_OPID) + "'");
                 }
-                UserName.Content = Convert.ToString(EML);
+                UserName.Content = EML;
 
                 string EXDT = _clicdro.ExecuteScalar(@"select CAST(EXDT AS VARCHAR(255)) EXDT from RONE where OPID = '" + SqlText(_OPID) + "'");               
                 if (EXDT == "" || EXDT == "0")
                 {
                      EXDT = _clicdro.ExecuteScalar(@"select CAST(EXDT AS VARCHAR(255)) EXDT from ACINF where OPID = '" + SqlText(_OPID) + "'");
                 }
-                string EXDT1 = EXDT;             
-                Date.Content = EXDT1;                
+                Date.Content = EXDT;                
                 // Every time this window opens, the PRIME message is sent after the labels are
                 // filled.
                 SendMessageToexe Send = new SendMessageToexe();
                 Send.SendMessagemio("", _OPID, "PRIME");
             }
-            catch (Exception E) { }
+            catch (Exception) { }
         }
         /// <summary>
         /// Deactivates this device and returns to the login page. It reads the first row of RONE
