@@ -48,12 +48,12 @@ namespace ActKey
             }
             if (_AST == "1")
             {
-                Link _Zentemex = new Link(_PID,_OPID);
-                _Zentemex.Dispatcher.BeginInvoke(new System.Threading.SendOrPostCallback((d) =>
+                Link _Link = new Link(_PID,_OPID);
+                _Link.Dispatcher.BeginInvoke(new System.Threading.SendOrPostCallback((d) =>
                 {
                     System.Threading.Thread.Sleep(3000);
                     this.Hide();
-                    _Zentemex.Show();
+                    _Link.Show();
                 }), new object[1]);
             }
         }

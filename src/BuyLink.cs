@@ -11,10 +11,10 @@ namespace ActKey
     {
         public string Buylink(string APPPID,string OPID,string bylink)
         {
-            string url = byeUrlFor64bit(APPPID, OPID, bylink);
+            string url = buyUrlFor64bit(APPPID, OPID, bylink);
             if (url == "")
             {
-                url = byeUrlFor32bit(APPPID, OPID, bylink);
+                url = buyUrlFor32bit(APPPID, OPID, bylink);
                 if (url == "")
                 {
                     url = "https://www.cytavo.com";
@@ -22,7 +22,7 @@ namespace ActKey
             }
             if (OPID == "122")
             {
-                string CustomerUniqueID = ReadCUIDformRegistry();
+                string CustomerUniqueID = ReadCUIDfromRegistry();
                 if (CustomerUniqueID == "")
                 {
                     url += "&AccType=Create";
@@ -38,7 +38,7 @@ namespace ActKey
             }
             return url;
         }
-        public string byeUrlFor64bit(string APPPID, string OPID, string bylink)
+        public string buyUrlFor64bit(string APPPID, string OPID, string bylink)
         {
             string Edition_Type = "";
             if (OPID == "147")
@@ -101,7 +101,7 @@ namespace ActKey
             }
             return URL;
         }
-        public string byeUrlFor32bit(string APPPID, string OPID, string bylink)
+        public string buyUrlFor32bit(string APPPID, string OPID, string bylink)
         {
             string Edition_Type = "";
             if (OPID == "147")
@@ -164,7 +164,7 @@ namespace ActKey
             return URL;
         }
         
-        private string ReadCUIDformRegistry()
+        private string ReadCUIDfromRegistry()
         {
             string CustomerUniqueID = "";
             try

@@ -224,13 +224,13 @@ namespace ActKey
                             Message.SendMessagemio("", _OPID, "PRIME");
                         }
                         // Falls back to RONE when ACINF holds an empty, 0 or - value for SK2.
-                        string status = db.ExecuteScalar("SELECT  SK2 FROM ACINF where OPID ='" + EscapeSql(_OPID) + "'");
-                        if (status == "" || status == "0" || status == "-")
+                        string storedSK2 = db.ExecuteScalar("SELECT  SK2 FROM ACINF where OPID ='" + EscapeSql(_OPID) + "'");
+                        if (storedSK2 == "" || storedSK2 == "0" || storedSK2 == "-")
                         {
-                            status = db.ExecuteScalar("SELECT  SK2 FROM RONE where OPID ='" + EscapeSql(_OPID) + "'");
+                            storedSK2 = db.ExecuteScalar("SELECT  SK2 FROM RONE where OPID ='" + EscapeSql(_OPID) + "'");
                         }
-                        SuccessFullLink objBuyLinksend = new SuccessFullLink();
-                        string value = objBuyLinksend.sendSuccessLink(_OPID, status);
+                        SuccessFullLink objSuccessFullLink = new SuccessFullLink();
+                        string value = objSuccessFullLink.sendSuccessLink(_OPID, storedSK2);
                         if (value != "" && IsWebUrl(value))
                         {
                             System.Diagnostics.Process.Start(value);
@@ -260,8 +260,8 @@ namespace ActKey
                     else if (Success == "5")
                     {
                         CheckButtonClickornot = true;
-                        InvalidAccount invlidAcount = new InvalidAccount(_Pid, _OPID, _BackonUpgradeButton);
-                        invlidAcount.Show();
+                        InvalidAccount invalidAccount = new InvalidAccount(_Pid, _OPID, _BackonUpgradeButton);
+                        invalidAccount.Show();
                         Close();
                     }
                     else if (Success == "4")
@@ -339,8 +339,8 @@ namespace ActKey
             }
             else if (_BackonUpgradeButton == 2)
             {
-                InvalidAccount invlidAcount = new InvalidAccount(_Pid, _OPID, _BackonUpgradeButton);
-                invlidAcount.Show();
+                InvalidAccount invalidAccount = new InvalidAccount(_Pid, _OPID, _BackonUpgradeButton);
+                invalidAccount.Show();
                 Close();
             }
             else

@@ -21,8 +21,8 @@ namespace ActKey
         public void ToolWindowLoaded(Window window)
         {
             IntPtr hwnd = new WindowInteropHelper(window).Handle;
-            var v = GetWindowLong(hwnd, GWL_STYLE);
-            SetWindowLong(hwnd, GWL_STYLE, (v & ~WS_MAXIMIZEBOX & ~WS_MINIMIZEBOX));
+            var style = GetWindowLong(hwnd, GWL_STYLE);
+            SetWindowLong(hwnd, GWL_STYLE, (style & ~WS_MAXIMIZEBOX & ~WS_MINIMIZEBOX));
         }
     }
 }

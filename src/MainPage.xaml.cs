@@ -8,7 +8,7 @@ namespace ActKey
     {
         string PID = "";
         string _OPID = "";
-        string Byurl = "";
+        string Bylink = "";
         BuyLink objBuyLink = new BuyLink();
 
         /// <summary>
@@ -19,7 +19,7 @@ namespace ActKey
         {
             PID = APPPID;
             _OPID = OPID;
-            Byurl = bylink;
+            Bylink = bylink;
             InitializeComponent();
             this.Loaded += new RoutedEventHandler(ToolWindow_Loaded);
         }
@@ -32,7 +32,7 @@ namespace ActKey
 
         private void BtnBuyNow_Click(object sender, RoutedEventArgs e)
         {
-            objBuyLink.Buylink(PID, _OPID, Byurl);
+            objBuyLink.Buylink(PID, _OPID, Bylink);
         }
 
         private void BtnZentemexONELogin_Click(object sender, RoutedEventArgs e)

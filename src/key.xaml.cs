@@ -20,10 +20,6 @@ namespace ActKey
     /// </summary>
     public partial class Key : Window
     {
-        /// <summary>
-        /// Runs EnterKey synchronously; nothing here is awaited, so the UI thread stays blocked for
-        /// the whole activation, including the 3-second sleep.
-        /// </summary>
         Request_Response_Webservice req_res = new Request_Response_Webservice();
         private string _Pid = "";
         private string _OPID = "";
@@ -48,7 +44,8 @@ namespace ActKey
             MAXIMIZE_MINIMIZE.ToolWindowLoaded(this);
         }
         /// <summary>
-        /// Handler for the Activate button.
+        /// Handler for the Activate button. Runs EnterKey synchronously; nothing here is awaited, so
+        /// the UI thread stays blocked for the whole activation, including the 3-second sleep.
         /// </summary>
         private void BtnEnter_Click(object sender, RoutedEventArgs e)
             {
@@ -83,8 +80,8 @@ namespace ActKey
 
             string ActKeyKey = txt_Key.Text;
 
-            string path6 = Environment.ExpandEnvironmentVariables("%ProgramW6432%") + @"\Remo ONE";
-            string path7 = System.IO.Path.Combine(path6, "rs-onepp.exe");
+            string popupFolder = Environment.ExpandEnvironmentVariables("%ProgramW6432%") + @"\Remo ONE";
+            string filePath = System.IO.Path.Combine(popupFolder, "rs-onepp.exe");
 
             // An empty key stops here with a prompt, before any database or network access.
             if (txt_Key.Text.Length == 0)
@@ -150,53 +147,53 @@ namespace ActKey
                         // with a PID that is already stored replaces the old row.
                         try
                         {
-                            SqlLiteDataBase cliD = new SqlLiteDataBase();
-                            Response responses1 = BT.GetBundleType(_OPID, _ALGN);
-                            if (responses1.BNDC.CODE != "NA")
+                            SqlLiteDataBase database = new SqlLiteDataBase();
+                            Response objGetBundleType = BT.GetBundleType(_OPID, _ALGN);
+                            if (objGetBundleType.BNDC.CODE != "NA")
                             {
-                                cliD.GetDataTable("create table if not exists Bundle " +
+                                database.GetDataTable("create table if not exists Bundle " +
                                 " (" +
                                 "CODE varchar(250)," +                               
                                 "PID varchar(250) PRIMARY KEY ," +                              
                                 " OPID varchar(250)," +                               
                                 " DWLD varchar(500)" +
                                 ")");
-                                foreach (var item in responses1.BNDC.BNDD)
+                                foreach (var item in objGetBundleType.BNDC.BNDD)
                                 {
                                     // CODE and OPID are fields, not locals. The popup at the end
                                     // of EnterKey reads them, so they hold the last bundle item
                                     // written. On paths that skip this loop they keep their
                                     // earlier values or stay empty.
-                                    CODE = responses1.BNDC.CODE;
+                                    CODE = objGetBundleType.BNDC.CODE;
                                     pid = item.PID;
                                     OPID = item.OPID;
                                     DWLD = item.DWLD;
                                     string Insert = "insert or replace into Bundle (CODE,PID,OPID,DWLD)" +
                                             "values('" + SqlText(CODE) + "','" + SqlText(pid) + "','" + SqlText(OPID) + "','" + SqlText(DWLD) + "')";
-                                    cliD.GetDataTable(Insert);
+                                    database.GetDataTable(Insert);
                                 }                               
                             }
                         }
                         catch (Exception) { }
 
 
-                        string SK21 = cliDAO.ExecuteScalar(@"SELECT  SK2 FROM ACINF where OPID ='" + SqlText(_OPID) + "'");
+                        string storedSK2 = cliDAO.ExecuteScalar(@"SELECT  SK2 FROM ACINF where OPID ='" + SqlText(_OPID) + "'");
                         // "", "0" and "-" all count as no key in ACINF, so the lookup falls back
                         // to RONE.
-                        if (SK21 == "" || SK21 == "0" || SK21 == "-")
+                        if (storedSK2 == "" || storedSK2 == "0" || storedSK2 == "-")
                         {
-                            SK21 = cliDAO.ExecuteScalar(@"SELECT  SK2 FROM RONE where OPID ='" + SqlText(_OPID) + "'");
+                            storedSK2 = cliDAO.ExecuteScalar(@"SELECT  SK2 FROM RONE where OPID ='" + SqlText(_OPID) + "'");
                         }
-                        SuccessFullLink SFL = new SuccessFullLink();
-                        string SuccessURI = SFL.sendSuccessLink(_OPID, SK21);
+                        SuccessFullLink objSuccessFullLink = new SuccessFullLink();
+                        string SuccessURI = objSuccessFullLink.sendSuccessLink(_OPID, storedSK2);
                         // The success page opens only when the service returns a non-empty URI.
                         if (SuccessURI != "")
                         {
                             System.Diagnostics.Process.Start(SuccessURI);
                         }
 
-                        Activated_Successfully ASS = new Activated_Successfully(_Pid, _OPID);
-                        ASS.Show();
+                        Activated_Successfully actSuccess = new Activated_Successfully(_Pid, _OPID);
+                        actSuccess.Show();
                         this.Close();
                         req_res.Launch64bitAppKey("+1+" + _OPID, _OPID);
                     }
@@ -207,8 +204,8 @@ namespace ActKey
                     else if (Keys == "3")
                     {
                         
-                        limitExceeded lEd = new limitExceeded();
-                        lEd.Show();
+                        limitExceeded limitExceeded = new limitExceeded();
+                        limitExceeded.Show();
                         this.Close();
                     }
                     else if (Keys == "4")
@@ -249,8 +246,8 @@ namespace ActKey
                             SendMessageToexe Send = new SendMessageToexe();
                             Send.SendMessagemio("", _OPID, "PRIME");
 
-                            Activated_Successfully ASS = new Activated_Successfully(_Pid, _OPID);
-                            ASS.Show();
+                            Activated_Successfully actSuccess = new Activated_Successfully(_Pid, _OPID);
+                            actSuccess.Show();
                             this.Close();
                             req_res.Launch64bitAppKey("+1+" + _OPID, _OPID);
                         }
@@ -261,8 +258,8 @@ namespace ActKey
                         else if (Keys == "3")
                         {
                             
-                            limitExceeded lEd = new limitExceeded();
-                            lEd.Show();
+                            limitExceeded limitExceeded = new limitExceeded();
+                            limitExceeded.Show();
                             this.Close();
                         }
                         else if (Keys == "4")
@@ -297,7 +294,7 @@ namespace ActKey
             catch (Exception) { Keyerrormessage.Text = validKey; }
             // Runs after every outcome, including after this window has closed and after a caught
             // exception.
-            NewPopupActKey.showNewPopup(path7, CODE ,OPID);
+            NewPopupActKey.showNewPopup(filePath, CODE ,OPID);
         }
         /// <summary>
         /// Opens the purchase page for this PID/OPID only when BuyLink returns a non-empty URL.

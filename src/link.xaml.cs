@@ -16,7 +16,7 @@ namespace ActKey
         Request_Response_Webservice req_res = new Request_Response_Webservice();
         private string _Pid = "";
         private string _OPID = "";
-        private SqlLiteDataBase _clicdro = new SqlLiteDataBase();
+        private SqlLiteDataBase _database = new SqlLiteDataBase();
         /// <summary>
         /// Set only by unlinkDevice, so that closing this window to show the login page does not
         /// shut the application down.
@@ -63,17 +63,17 @@ namespace ActKey
         {
             try
             {
-                string EML = _clicdro.ExecuteScalar(@"select CAST(EML AS VARCHAR(255)) AS EML from RONE where OPID = '" + SqlText(_OPID) + "'");
+                string EML = _database.ExecuteScalar(@"select CAST(EML AS VARCHAR(255)) AS EML from RONE where OPID = '" + SqlText(_OPID) + "'");
                 if (EML == "" || EML == "0")
                 {
-                    EML = _clicdro.ExecuteScalar(@"select CAST(EML AS VARCHAR(255)) AS EML from ACINF where OPID = '" + SqlText(_OPID) + "'");
+                    EML = _database.ExecuteScalar(@"select CAST(EML AS VARCHAR(255)) AS EML from ACINF where OPID = '" + SqlText(_OPID) + "'");
                 }
                 UserName.Content = EML;
 
-                string EXDT = _clicdro.ExecuteScalar(@"select CAST(EXDT AS VARCHAR(255)) EXDT from RONE where OPID = '" + SqlText(_OPID) + "'");               
+                string EXDT = _database.ExecuteScalar(@"select CAST(EXDT AS VARCHAR(255)) EXDT from RONE where OPID = '" + SqlText(_OPID) + "'");               
                 if (EXDT == "" || EXDT == "0")
                 {
-                     EXDT = _clicdro.ExecuteScalar(@"select CAST(EXDT AS VARCHAR(255)) EXDT from ACINF where OPID = '" + SqlText(_OPID) + "'");
+                     EXDT = _database.ExecuteScalar(@"select CAST(EXDT AS VARCHAR(255)) EXDT from ACINF where OPID = '" + SqlText(_OPID) + "'");
                 }
                 Date.Content = EXDT;                
                 // Every time this window opens, the PRIME message is sent after the labels are

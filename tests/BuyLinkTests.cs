@@ -49,10 +49,10 @@ namespace ActKey.Tests
             BuyLink buyLink = new BuyLink();
             string site = "https://buy.example.com/" + Roots[0].Length;
 
-            Assert.Equal(site + "/201", buyLink.byeUrlFor64bit("11", "201", ""));
-            Assert.Equal(site + "/147/media", buyLink.byeUrlFor64bit("11", "147", "1OQY"));
-            Assert.Equal(site + "/147/pro", buyLink.byeUrlFor64bit("11", "147", ""));
-            Assert.Equal("", buyLink.byeUrlFor64bit("11", "999", ""));
+            Assert.Equal(site + "/201", buyLink.buyUrlFor64bit("11", "201", ""));
+            Assert.Equal(site + "/147/media", buyLink.buyUrlFor64bit("11", "147", "1OQY"));
+            Assert.Equal(site + "/147/pro", buyLink.buyUrlFor64bit("11", "147", ""));
+            Assert.Equal("", buyLink.buyUrlFor64bit("11", "999", ""));
         }
 
         [Fact]
@@ -61,9 +61,9 @@ namespace ActKey.Tests
             BuyLink buyLink = new BuyLink();
             string site = "https://buy.example.com/" + Roots[1].Length;
 
-            Assert.Equal(site + "/201", buyLink.byeUrlFor32bit("11", "201", ""));
-            Assert.Equal(site + "/147/media", buyLink.byeUrlFor32bit("11", "147", "1OQY"));
-            Assert.Equal("", buyLink.byeUrlFor32bit("11", "999", ""));
+            Assert.Equal(site + "/201", buyLink.buyUrlFor32bit("11", "201", ""));
+            Assert.Equal(site + "/147/media", buyLink.buyUrlFor32bit("11", "147", "1OQY"));
+            Assert.Equal("", buyLink.buyUrlFor32bit("11", "999", ""));
         }
     }
 }
